@@ -52,12 +52,29 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
         {
+            if (typeof(Transform).IsAssignableFrom(type)) return ReplaceTransform(type);
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (Type t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
                     if (t != null && GetComponent(t) == null) AddComponent(t);
             var c = Attach((Component)Activator.CreateInstance(type, true));
-            if (c is MonoBehaviour mb) { Host.Behaviours.Add(mb); mb.Sync(); }
+            if (c is MonoBehaviour mb) { if (!m_IsAsset) Host.Behaviours.Add(mb); mb.Sync(); }
             return c;
+        }
+
+        // As in Unity, adding a RectTransform takes the place of the Transform.
+        Component ReplaceTransform(Type type)
+        {
+            Transform old = transform;
+            if (type.IsInstanceOfType(old)) return old;
+            var t = (Transform)Activator.CreateInstance(type, true);
+            t.m_GameObject = this;
+            m_Components[0] = t;
+            t.localPosition = old.localPosition; t.localRotation = old.localRotation; t.localScale = old.localScale;
+            t.SetParent(old.parent, false);
+            old.SetParent(null, false);
+            foreach (Transform child in old.m_Children.ToArray()) child.SetParent(t, false);
+            old.m_Destroyed = true;
+            return t;
         }
 
         public Component GetComponent(Type type) { return m_Components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.m_Destroyed); }

@@ -34,6 +34,7 @@ namespace UnityEngine
         T Get<T>(string property) { return m_Values.TryGetValue(property, out object v) ? (T)v : default(T); }
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+        public Vector2 mainTextureOffset { get { return Get<Vector2>("_MainTex_Offset"); } set { m_Values["_MainTex_Offset"] = value; } }
         public void SetColor(string property, Color value) { m_Values[property] = value; }
         public Color GetColor(string property) { return Get<Color>(property); }
         public void SetFloat(string property, float value) { m_Values[property] = value; }
@@ -70,6 +71,13 @@ namespace UnityEngine
         public Color GetPixel(int x, int y) { return m_Pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
         public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) m_Pixels[y * width + x] = color; }
         public Color[] GetPixels() { return (Color[])m_Pixels.Clone(); }
+        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
+        {
+            var block = new Color[blockWidth * blockHeight];
+            for (int j = 0; j < blockHeight; j++)
+                for (int i = 0; i < blockWidth; i++) block[j * blockWidth + i] = GetPixel(x + i, y + j);
+            return block;
+        }
         public void SetPixels(Color[] colors) { m_Pixels = (Color[])colors.Clone(); }
         public void Apply() { }
     }
@@ -85,7 +93,7 @@ namespace UnityEngine
     {
         List<int[]> m_SubMeshes = new List<int[]> { new int[0] };
         public Vector3[] vertices = new Vector3[0], normals = new Vector3[0];
-        public Vector2[] uv = new Vector2[0];
+        public Vector2[] uv = new Vector2[0], uv2 = new Vector2[0], uv3 = new Vector2[0], uv4 = new Vector2[0];
         public Color[] colors = new Color[0];
 
         public int subMeshCount
@@ -100,7 +108,7 @@ namespace UnityEngine
         public void Clear()
         {
             vertices = normals = new Vector3[0];
-            uv = new Vector2[0];
+            uv = uv2 = uv3 = uv4 = new Vector2[0];
             colors = new Color[0];
             m_SubMeshes = new List<int[]> { new int[0] };
         }

@@ -58,21 +58,68 @@ namespace UnityEngine
         public float length = 1f;
     }
 
+    public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+
+    public partial class AnimationState
+    {
+        internal AnimationClip m_Clip;
+        internal bool m_Playing;
+        public string name;
+        public float time, speed = 1f;
+        public WrapMode wrapMode;
+        public float length { get { return m_Clip.length; } }
+        public static implicit operator bool(AnimationState state) { return !ReferenceEquals(state, null); }
+    }
+
+    // States advance with scaled time when read: Once (and Default) stops at the end and rewinds,
+    // ClampForever holds the last time, Loop and PingPong run on.
     public partial class Animation : Behaviour
     {
-        readonly Dictionary<string, AnimationClip> m_Clips = new Dictionary<string, AnimationClip>();
+        readonly Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
+        float m_LastTime;
         public AnimationClip clip;
         public bool playAutomatically = true;
-        public string playing { get; private set; }
 
-        public void AddClip(AnimationClip clip, string newName) { m_Clips[newName] = clip; }
-        public bool Play() { return clip != null && Play(clip.name); }
+        public void AddClip(AnimationClip clip, string newName) { m_States[newName] = new AnimationState { m_Clip = clip, name = newName }; }
+
+        public AnimationState this[string name] { get { Tick(); return m_States.TryGetValue(name, out AnimationState s) ? s : null; } }
+        public bool isPlaying { get { Tick(); return m_States.Values.Any(s => s.m_Playing); } }
+        public bool IsPlaying(string name) { AnimationState s = this[name]; return s && s.m_Playing; }
+
+        void Tick()
+        {
+            float dt = Time.time - m_LastTime;
+            m_LastTime = Time.time;
+            foreach (AnimationState s in m_States.Values.Where(x => x.m_Playing))
+            {
+                s.time += dt * s.speed;
+                if (s.time < s.length) continue;
+                if (s.wrapMode == WrapMode.ClampForever) s.time = s.length;
+                else if (s.wrapMode == WrapMode.Once || s.wrapMode == WrapMode.Default) { s.m_Playing = false; s.time = 0f; }
+            }
+        }
+
+        public bool Play()
+        {
+            if (clip == null) return false;
+            if (!m_States.ContainsKey(clip.name)) AddClip(clip, clip.name);
+            return Play(clip.name);
+        }
         public bool Play(string animation)
         {
-            if (!m_Clips.ContainsKey(animation) && (clip == null || clip.name != animation)) return false;
-            playing = animation;
+            AnimationState state = this[animation];
+            if (!state) return false;
+            foreach (AnimationState s in m_States.Values) if (s != state) { s.m_Playing = false; s.time = 0f; }
+            state.m_Playing = true;
             return true;
         }
+        public void CrossFade(string animation, float fadeLength) { Play(animation); }
+        public void Stop() { Tick(); foreach (AnimationState s in m_States.Values) { s.m_Playing = false; s.time = 0f; } }
+    }
+
+    public partial class ParticleEmitter : Component
+    {
+        public bool emit = true;
     }
 
     public partial class ParticleSystem : Component
