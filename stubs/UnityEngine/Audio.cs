@@ -19,7 +19,6 @@ namespace UnityEngine
 
         public void Play() { isPlaying = clip != null; Played.Add(clip == null ? "(none)" : clip.name); }
         public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { Played.Add(clip == null ? "(none)" : clip.name); }
     }
 }

@@ -103,7 +103,6 @@ namespace UnityEngine
         }
         public int[] triangles { get { return m_SubMeshes.SelectMany(t => t).ToArray(); } set { m_SubMeshes = new List<int[]> { (int[])value.Clone() }; } }
         public void SetTriangles(int[] triangles, int submesh) { m_SubMeshes[submesh] = (int[])triangles.Clone(); }
-        public int[] GetTriangles(int submesh) { return (int[])m_SubMeshes[submesh].Clone(); }
 
         public void Clear()
         {
@@ -112,18 +111,6 @@ namespace UnityEngine
             colors = new Color[0];
             m_SubMeshes = new List<int[]> { new int[0] };
         }
-
-        public Bounds bounds
-        {
-            get
-            {
-                if (vertices.Length == 0) return new Bounds(Vector3.zero, Vector3.zero);
-                var b = new Bounds(vertices[0], Vector3.zero);
-                foreach (Vector3 v in vertices) b.Encapsulate(v);
-                return b;
-            }
-        }
-        public void RecalculateBounds() { }
 
         public void RecalculateNormals()
         {

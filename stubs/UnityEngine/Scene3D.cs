@@ -11,11 +11,9 @@ namespace UnityEngine
 
     public partial class Camera : Behaviour
     {
-        public float fieldOfView = 60f, orthographicSize = 5f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
-        public bool orthographic;
+        public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f;
         public int cullingMask = -1;
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public Color backgroundColor;
         public RenderTexture targetTexture;
         public float aspect { get { return (float)pixelWidth / pixelHeight; } }
         public int pixelWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
