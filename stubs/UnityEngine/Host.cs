@@ -82,11 +82,10 @@ namespace UnityEngine
             Coroutines.RemoveAll(co => co.m_Done);
         }
 
-        // Unity's OnApplicationFocus (and OnApplicationPause, its opposite) to every live behaviour.
+        // Unity's OnApplicationFocus to every live behaviour.
         public static void Focus(bool focus)
         {
-            foreach (MonoBehaviour mb in Behaviours.ToArray())
-                if (mb.m_Live) { Send(mb, "OnApplicationFocus", focus); Send(mb, "OnApplicationPause", !focus); }
+            foreach (MonoBehaviour mb in Behaviours.ToArray()) if (mb.m_Live) Send(mb, "OnApplicationFocus", focus);
         }
 
         internal static MethodInfo FindMethod(Type type, string name)
