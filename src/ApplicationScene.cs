@@ -45,6 +45,7 @@ public class ApplicationScene : WJApplication
     }
     private void Initialize()
     {
+        GameData.InitABType();
         SkinSceneManager.InitUnlockSkin();
         GameData.SetLogin();
     }

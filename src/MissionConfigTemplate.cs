@@ -56,4 +56,28 @@ public partial class MissionConfigTemplate
         }
         return vals;
     }
+
+    /// <summary>
+    /// 按照主键查询
+    /// </summary>
+    /// <param name="keys">复合主键, joined with ":"</param>
+    /// <returns>the row, or null for a key that is missing</returns>
+    public static MissionConfigTemplate Tem(params object[] keys)
+    {
+        Dic();
+        var key = new System.Text.StringBuilder(keys[0].ToString());
+        for (int i = 1; i < keys.Length; i++)
+        {
+            key.Append(":").Append(keys[i].ToString());
+        }
+        MissionConfigTemplate tem;
+        if (msData.TryGetValue(key.ToString(), out tem))
+        {
+            return tem;
+        }
+        return null;
+    }
+
+    protected static Dictionary<string, MissionConfigTemplate> msData = new Dictionary<string, MissionConfigTemplate>();
+    protected static bool msIsInit = false;
 }

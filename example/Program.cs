@@ -1,0 +1,24 @@
+using System;
+using System.IO;
+
+/// <summary>
+/// The start: GameScene built as the engine would load it, then one input line a step from
+/// standard input, printing what the game logs and which windows are open.
+/// </summary>
+public static class Program
+{
+    public static void Main()
+    {
+        string data = Path.Combine(Path.GetTempPath(), "ring-example-" + Environment.ProcessId);
+        Scenes.Start(data, true);
+        Console.WriteLine("windows: " + string.Join(", ", Session.Windows()));
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            Console.WriteLine("> " + line);
+            string result = Session.Run(line);
+            if (result != null) Console.WriteLine(result);
+        }
+        if (Directory.Exists(data)) Directory.Delete(data, true);
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ObstacleHelix : ObstacleBase
+{
+    public Bounds m_Bounds;
+}

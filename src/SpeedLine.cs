@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class SpeedLine : MonoBehaviour
+{
+    public void SetType(bool fast)
+    {
+    }
+}

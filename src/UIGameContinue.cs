@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UIGameContinue : MonoBehaviour
+{
+    public void Close()
+    {
+        Destroy(gameObject);
+    }
+}

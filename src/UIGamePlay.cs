@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UIGamePlay : MonoBehaviour
+{
+    public void Close()
+    {
+        Destroy(gameObject);
+    }
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// Application object of the WJ framework. It lives across scenes and receives the messages the
+/// native side sends to it.
+/// </summary>
+public class WJApplication : MonoBehaviour
+{
+    private void Awake()
+    {
+        this.SuperOnAwake();
+    }
+
+    protected virtual void SuperOnAwake()
+    {
+        DontDestroyOnLoad(gameObject);
+    }
+
+    /// <summary>
+    /// Sent by the native side when the device is in a region that needs GDPR consent.
+    /// </summary>
+    private void onShowGDPRDialog(string param)
+    {
+        WJUtils.ShowGDPRDialog();
+    }
+}
