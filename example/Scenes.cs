@@ -10,10 +10,10 @@ public static partial class Scenes
     public const float FRAME = 1f / 60f;
 
     /// <summary>
-    /// A fresh engine with the game's scenes and prefabs, its device settings, and GameScene
-    /// loaded and stepped through its first frames.
+    /// A fresh engine with the game's scenes and prefabs, its device settings (then setUp, for
+    /// what the device already holds), and GameScene loaded and stepped through its first frames.
     /// </summary>
-    public static void Start(string dataPath, bool echo = false)
+    public static void Start(string dataPath, bool echo = false, System.Action setUp = null)
     {
         Host.Reset();
         Debug.Echo = echo;
@@ -24,6 +24,7 @@ public static partial class Scenes
         Screen.height = 1920;
         Screen.dpi = 420;
         Random.InitState(7);
+        if (setUp != null) setUp();
         Register();
         UnityEngine.SceneManagement.SceneManager.LoadScene("GameScene");
         Host.Frames(2, FRAME);

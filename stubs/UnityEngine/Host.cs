@@ -41,6 +41,7 @@ namespace UnityEngine
             PlayerPrefs.DeleteAll(); Time.Reset(); Input.Reset(); Application.Reset(); Screen.Reset();
             SystemInfo.deviceUniqueIdentifier = "stand-in-device"; QualitySettings.vSyncCount = 1; Handheld.vibrations = 0;
             Debug.History.Clear();
+            Advertisements.Advertisement.Reset(); global::Billing.Reset(); AndroidJavaClass.Answers.Clear();
             Resetting?.Invoke();
         }
 

@@ -108,6 +108,7 @@ namespace DG.Tweening
         {
             if (sComponent == null)
             {
+                sTweens.Clear();
                 var go = new GameObject("[DOTween]");
                 UnityEngine.Object.DontDestroyOnLoad(go);
                 sComponent = go.AddComponent<DOTweenComponent>();

@@ -1,0 +1,32 @@
+// Stand-in for NGUI's EventDelegate: a method of a target component, called by name through
+// reflection (private methods too, with no parameters).
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+public partial class EventDelegate
+{
+    MonoBehaviour mTarget;
+    string mMethodName;
+
+    public EventDelegate(MonoBehaviour target, string methodName)
+    {
+        mTarget = target;
+        mMethodName = methodName;
+    }
+
+    public bool Execute()
+    {
+        if (mTarget == null) return false;
+        MethodInfo method = mTarget.GetType().GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        if (method == null) return false;
+        method.Invoke(mTarget, null);
+        return true;
+    }
+
+    public static void Execute(List<EventDelegate> list)
+    {
+        if (list == null) return;
+        foreach (var del in list.ToArray()) del.Execute();
+    }
+}
