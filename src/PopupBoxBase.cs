@@ -208,7 +208,7 @@ public class PopupBoxBase : MonoBehaviour {
         DOTween.To(() => 0, (v) => { }, 0, delay).OnComplete(delegate { Show(onshowed, mode); });
     }
 
-    public void Show(ED_Void onshowed, PopupMode mode = PopupMode.ScaleOutback)
+    public void Show(ED_Void onshowed = null, PopupMode mode = PopupMode.ScaleOutback)
     {
         EventPopupModeCallback func = null;
         // Stored so Hide plays the matching reverse animation.
@@ -229,7 +229,7 @@ public class PopupBoxBase : MonoBehaviour {
         });
     }
 
-    public void Hide(ED_Void onhide, bool autoDestroy = false)
+    public void Hide(ED_Void onhide = null, bool autoDestroy = false)
     {
         EventPopupModeCallback func = null;
         switch (mPopupMode) {

@@ -1,13 +1,21 @@
 // Stand-in for NGUI's EventDelegate: a method of a target component, called by name through
-// reflection (private methods too, with no parameters).
+// reflection (private methods too, with no parameters), or a callback.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
 public partial class EventDelegate
 {
+    public delegate void Callback();
+
     MonoBehaviour mTarget;
     string mMethodName;
+    Callback mCallback;
+
+    public EventDelegate(Callback call)
+    {
+        mCallback = call;
+    }
 
     public EventDelegate(MonoBehaviour target, string methodName)
     {
@@ -17,6 +25,11 @@ public partial class EventDelegate
 
     public bool Execute()
     {
+        if (mCallback != null)
+        {
+            mCallback();
+            return true;
+        }
         if (mTarget == null) return false;
         MethodInfo method = mTarget.GetType().GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         if (method == null) return false;
