@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class AnalyticsTests
+{
+    public AnalyticsTests() { Host.Reset(); Debug.Echo = false; }
+
+    [Fact]
+    public void AppsFlyerEventsAreFlattenedAndLoggedByTheStandaloneTarget()
+    {
+        AppsFlyerEventHelper.LogCustomEvent("levelEnd", new Dictionary<string, string> { { "a", "1" }, { "b", "2" } });
+        AppsFlyerEventHelper.LogCustomEvent("gameStart");
+        AppsFlyerEventHelper.LogPurchaseEvent(3, "ads", "removeads", "USD");
+        Assert.Equal(new[]
+        {
+            "AppsFlyerEvent=>  parameters:levelEnd,a,1,b,2【编辑模式】",
+            "AppsFlyerEvent=>  parameters:gameStart【编辑模式】",
+            "AppsFlyerEvent=>  parameters:af_purchase,af_revenue,3,af_content_type,ads,af_content_id,removeads,af_currency,USD【编辑模式】",
+        }, Debug.History);
+    }
+
+    [Fact]
+    public void FacebookEventsGoToTheJavaBridgeAsOneCommaList()
+    {
+        FacebookEventHelper.LogCustomEvent("levelEnd", "a", "1");
+        FacebookEventHelper.LogCustomEvent("levelEnd", new Dictionary<string, string> { { "a", "1" }, { "b", "2" } });
+        FacebookEventHelper.LogCustomEvent("gameStart");
+        FacebookEventHelper.LogPurchaseEvent("0.99", "USD");
+        Assert.Equal(new[]
+        {
+            "[Java] galtevio.utils.UBridge.logFacebookEvent(levelEnd, a,1)",
+            "[Java] galtevio.utils.UBridge.logFacebookEvent(levelEnd, a,1,b,2)",
+            "[Java] galtevio.utils.UBridge.logFacebookEvent(gameStart, )",
+            "[Java] galtevio.utils.UBridge.logFacebookPurchaseEvent(0.99, USD)",
+        }, Debug.History);
+    }
+}
