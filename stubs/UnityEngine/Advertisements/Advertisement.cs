@@ -21,7 +21,7 @@ namespace UnityEngine.Advertisements
         public static partial class Banner
         {
             public static bool IsShowing;
-            public static void Show(string placementId) { IsShowing = true; Debug.Log("[Ads] banner " + placementId); }
+            public static void Show(string placementId) { IsShowing = true; Debug.Log("[Ads] show banner " + placementId); }
             public static void Hide() { IsShowing = false; Debug.Log("[Ads] banner hidden"); }
         }
 
