@@ -55,6 +55,16 @@ public static class Session
                 GameObject.Find("Application").SendMessage("onShowGDPRDialog", string.Empty);
                 Host.Step(Scenes.FRAME);
                 break;
+            case "pref":
+                // What the device's saved data holds, e.g. a best score from an earlier run.
+                PlayerPrefs.SetInt(w[1], int.Parse(w[2]));
+                break;
+            case "show":
+                // An object by name: its text, else its children, or that none is shown.
+                var found = GameObject.Find(w[1]);
+                if (found == null) return w[1] + ": not shown";
+                var label = found.GetComponent<Text>();
+                return w[1] + ": " + (label != null ? "\"" + label.text + "\"" : ("shown " + string.Join(", ", found.transform.Cast<Transform>().Select(t => t.name))).TrimEnd());
             default:
                 return "unknown line: " + line;
         }

@@ -19,34 +19,42 @@ public class UISkinUnlock : MonoBehaviour {
         m_UnlockSkin = skin;
         RI_Icon.texture = Resources.Load<Texture>("Icon/Skin/"+ skin.key);
         RI_Icon.SetNativeSize();
+        Text_Info.text = UnlockText(skin, Text_Info.text);
+    }
+
+    /// <summary>
+    /// The unlock condition of a skin, as this window and SkinScene show it.
+    /// </summary>
+    public static string UnlockText (SkinConfigTemplate skin, string text) {
         // Unlocktype picks the template, and UnlockValue fills {0}. Type 0 clears the text, and
-        // unlisted types leave the prefab text unchanged.
+        // unlisted types leave the given text (the prefab's, in this window) unchanged.
         switch (skin.Unlocktype) {
             case 0:
-                Text_Info.text = string.Empty;
+                text = string.Empty;
                 break;
             case 1:
                 // A value of 1 or less uses "@1017", which shows no number.
                 if(skin.UnlockValue > 1)
-                    Text_Info.text = string.Format(StringsTemplate.Tem("@1001").text, skin.UnlockValue);
+                    text = string.Format(StringsTemplate.Tem("@1001").text, skin.UnlockValue);
                 else
-                    Text_Info.text = (StringsTemplate.Tem("@1017").text);
+                    text = (StringsTemplate.Tem("@1017").text);
                 break;
             case 2:
-                Text_Info.text = string.Format(StringsTemplate.Tem("@1002").text, skin.UnlockValue );
+                text = string.Format(StringsTemplate.Tem("@1002").text, skin.UnlockValue );
 
                 break;
             
             case 4:
-                Text_Info.text = string.Format(StringsTemplate.Tem("@1025").text, skin.UnlockValue);
+                text = string.Format(StringsTemplate.Tem("@1025").text, skin.UnlockValue);
                 break;
             case 9:
-                Text_Info.text = string.Format(StringsTemplate.Tem("@1024").text, skin.UnlockValue);
+                text = string.Format(StringsTemplate.Tem("@1024").text, skin.UnlockValue);
                 break;
             case 10:
-                Text_Info.text = string.Format(StringsTemplate.Tem("@1023").text, skin.UnlockValue);
+                text = string.Format(StringsTemplate.Tem("@1023").text, skin.UnlockValue);
                 break;
         }
+        return text;
     }
 
     public void Close () {
