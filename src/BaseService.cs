@@ -15,7 +15,8 @@ public class BaseService : MonoBehaviour
 
     void Awake()
     {
-        _instance = this;
+        if (_instance == null)
+            _instance = this;
     }
 
     public void ShowAds(bool banner, bool interstitial, bool rewarded)

@@ -6,8 +6,17 @@ using UnityEngine;
 /// </summary>
 public class WJApplication : MonoBehaviour
 {
+    private static WJApplication sInstance;
+
     private void Awake()
     {
+        // A scene loaded again brings its own application object; the one kept alive stays.
+        if (sInstance != null)
+        {
+            Destroy(gameObject);
+            return;
+        }
+        sInstance = this;
         this.SuperOnAwake();
     }
 

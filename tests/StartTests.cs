@@ -57,4 +57,14 @@ public class StartTests
         Assert.Equal(new[] { "MainMenu", "SkinUnlock" }, Play.Windows());
         Assert.True(GameData.GetNewSkinHint());
     }
+
+    [Fact]
+    public void TheKeptApplicationObjectIsNotStartedAgainWhenGameSceneReloads()
+    {
+        Play.Start();
+        Play.Run("click Btn_Skin", "frames 2");
+        PlayerPrefs.SetInt("RC_LoginDays", 2);
+        Play.Run("click Btn_Back", "frames 2");
+        Assert.Equal(new[] { "MainMenu", "SkinUnlock" }, Play.Windows());
+    }
 }

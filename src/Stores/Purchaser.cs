@@ -13,7 +13,8 @@ namespace Stores.Scripts.Stores_base
 
         void Awake()
         {
-            _instance = this;
+            if (_instance == null)
+                _instance = this;
         }
 
         public void BuyProduct(string productId)
