@@ -110,8 +110,6 @@ public static partial class Scenes
     {
         Host.RegisterPrefab("UI/Prefab/" + EUIName.MainMenu, MainMenu);
         Host.RegisterPrefab("UI/Prefab/" + EUIName.SkinUnlock, SkinUnlock);
-        Host.RegisterPrefab("UI/Prefab/" + EUIName.GDPR, () => Build.Wake(WindowRoot<UIGDPR>("GDPR").gameObject));
-        Host.RegisterPrefab("UI/Prefab/" + EUIName.GDPRTips, () => Build.Wake(WindowRoot<UIGDPRTips>("GDPRTips").gameObject));
         foreach (var key in SkinConfigTemplate.Dic().Keys)
         {
             string skin = key;

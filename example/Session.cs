@@ -55,6 +55,19 @@ public static class Session
                 GameObject.Find("Application").SendMessage("onShowGDPRDialog", string.Empty);
                 Host.Step(Scenes.FRAME);
                 break;
+            case "prefs":
+                // A value the device already holds, as an earlier run would have stored it.
+                PlayerPrefs.SetInt(w[1], int.Parse(w[2]));
+                return null;
+            case "message":
+                var box = WJUtils.InstantiatePrefab("UI/Prefab/MessageBox", UIManager.Instance.m_RootWindow.gameObject).GetComponent<UIMessageBox>();
+                box.name = "MessageBox";
+                box.Open(line.Substring(line.IndexOf(' ') + 1), string.Empty, () => Debug.Log("MessageBox closed"));
+                Host.Step(Scenes.FRAME);
+                break;
+            case "text":
+                var text = UIManager.Instance.GetComponentsInChildren<Text>().LastOrDefault(t => t.name == w[1]);
+                return text == null ? "no text " + w[1] : w[1] + ": " + text.text;
             default:
                 return "unknown line: " + line;
         }

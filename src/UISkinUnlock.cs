@@ -54,8 +54,9 @@ public class UISkinUnlock : MonoBehaviour {
     }
 
     public void ButtonEvent_Use () {
-        // Clears the hint and hides the mark on the open menu or game-over window, then stores the
-        // chosen skin.
+        // Stores the chosen skin first, so that the show ball is rebuilt with it, then clears the
+        // hint and hides the mark on the open menu or game-over window.
+        GameData.SetSkin(m_UnlockSkin.key);
         GameData.SetNewSkinHint(false);
         UIMainMenu target = UIManager.Instance.GetOpenWindow<UIMainMenu>(EUIName.MainMenu);
         if (target != null) {
@@ -70,7 +71,6 @@ public class UISkinUnlock : MonoBehaviour {
         }
 
         Common.PlaySoundEffect("Common:button");
-        GameData.SetSkin(m_UnlockSkin.key);
         Close();
     }
 
