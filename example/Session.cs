@@ -65,6 +65,12 @@ public static class Session
                 if (found == null) return w[1] + ": not shown";
                 var label = found.GetComponent<Text>();
                 return w[1] + ": " + (label != null ? "\"" + label.text + "\"" : ("shown " + string.Join(", ", found.transform.Cast<Transform>().Select(t => t.name))).TrimEnd());
+            case "message":
+                var box = WJUtils.InstantiatePrefab("UI/Prefab/MessageBox", UIManager.Instance.m_RootWindow.gameObject).GetComponent<UIMessageBox>();
+                box.name = "MessageBox";
+                box.Open(line.Substring(line.IndexOf(' ') + 1), string.Empty, () => Debug.Log("MessageBox closed"));
+                Host.Step(Scenes.FRAME);
+                break;
             default:
                 return "unknown line: " + line;
         }
