@@ -1,6 +1,4 @@
-// Stand-in for NGUI's UIAtlas: a texture atlas of named sprites.
+// Stand-in for NGUI's UIAtlas: the sprite atlas component; members are added by the areas that call them.
 using UnityEngine;
 
-public partial class UIAtlas : MonoBehaviour
-{
-}
+public partial class UIAtlas : MonoBehaviour { }
