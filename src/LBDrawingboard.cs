@@ -178,12 +178,10 @@ public class LBDrawingboard : MonoBehaviour
 		//绘制线的间隙为 this.Linegap
 		Vector3 screenDir = (screenEndPos - screenStartPos) / Linegap;
 		Vector3 screenPos = screenStartPos;
-		// There are Linegap + 1 steps of (end - start)/Linegap, starting one step past the start.
-		// The last point therefore lands one step beyond screenEndPos.
 		for(float i = 0.0f; i <= this.Linegap; i += 1)
 		{
-			screenPos += screenDir;
 			DrawPoint(screenPos, color, scale);
+			screenPos += screenDir;
 		}
 	}
 

@@ -9,7 +9,7 @@ namespace UnityEngine
     {
         static readonly List<string> s_Properties = new List<string>();
 
-        public static Shader Find(string name) { return new Shader { name = name }; }
+        public static Shader Find(string name) { return Missing.Contains(name) ? null : new Shader { name = name }; }
         public static int PropertyToID(string name)
         {
             if (!s_Properties.Contains(name)) s_Properties.Add(name);
