@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Camera's perspective projection (ScreenPointToRay, ScreenToWorldPoint,
-// with fieldOfView as the vertical angle) and its Render: nothing is drawn, but every visible
-// renderer in the culling mask gets OnWillRenderObject, as before Unity draws it.
+// with fieldOfView as the vertical angle) and its Render: nothing is drawn, but every enabled
+// renderer of an active object in the culling mask gets OnWillRenderObject (no frustum test).
 using System.Linq;
 
 namespace UnityEngine
