@@ -10,6 +10,7 @@ public static class Program
     public static void Main()
     {
         string data = Path.Combine(Path.GetTempPath(), "ring-example-" + Environment.ProcessId);
+        var leaderboard = Scenes.StartLeaderboardServer(("Ann", 300), ("Bob", 120), ("Cid", 45));
         Scenes.Start(data, true);
         Console.WriteLine("windows: " + string.Join(", ", Session.Windows()));
         string line;
@@ -19,6 +20,7 @@ public static class Program
             string result = Session.Run(line);
             if (result != null) Console.WriteLine(result);
         }
+        leaderboard.Dispose();
         if (Directory.Exists(data)) Directory.Delete(data, true);
     }
 }

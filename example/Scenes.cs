@@ -145,7 +145,7 @@ public static partial class Scenes
         menu.Root_Settings = Build.Obj("Root_Settings", t);
         var settings = menu.Root_Settings.transform;
         menu.SkinMark = Build.Obj("SkinMark", t);
-        menu.leaderBoard = Build.Obj("LeaderBoard", t, false);
+        menu.leaderBoard = Leaderboard(t);
         Build.Button("Btn_Setting", t, menu.ButtonEvent_Setting);
         Build.Button("Btn_Skin", t, menu.ButtonEvent_Skin);
         Build.Button("Btn_Rank", t, menu.OpenLeaderBoard);

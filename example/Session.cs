@@ -46,6 +46,16 @@ public static class Session
                 Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1]));
                 Host.Step(Scenes.FRAME);
                 break;
+            case "type":
+                // Typed into the input field of the topmost window.
+                UIManager.Instance.GetComponentsInChildren<InputField>().Last().text = line.Trim().Substring(5);
+                Host.Step(Scenes.FRAME);
+                break;
+            case "texts":
+                // The texts shown under the named object, those of one parent on one line.
+                var shown = GameObject.Find(w[1]);
+                if (shown == null) return "no " + w[1];
+                return string.Join("\n", shown.GetComponentsInChildren<Text>().Where(t => t.text != "").GroupBy(t => t.transform.parent).Select(g => string.Join(" ", g.Select(t => t.text))));
             case "focus":
                 Host.Focus(w[1] == "on");
                 Host.Step(Scenes.FRAME);
