@@ -430,7 +430,6 @@ public class LibraryEffectsTests
         Assert.Equal(LayerMask.NameToLayer("Water"), go.layer);
         Assert.Equal(DepthTextureMode.Depth, cam.depthTextureMode);
 
-        w.ResetWave();
         Vector4 dir = mat.GetVector("_GDirectionAB");
         Near(new Vector3(0.1f, 0, 0), new Vector3(dir.x, dir.y, dir.z + dir.w));
         Assert.Equal(2f, mat.GetVector("_GAmplitude").x);

@@ -23,14 +23,14 @@ namespace TORVILOR
 		{
 			ResetMesh();
 			
+			mMaterial = this.GetComponent<MeshRenderer>().sharedMaterial;
+			
 			ResetWave();
 			
 			gameObject.layer = LayerMask.NameToLayer("Water");
 			
 			// Requires a camera tagged MainCamera when this wakes.
 			Camera.main.depthTextureMode |= DepthTextureMode.Depth;
-			
-			mMaterial = this.GetComponent<MeshRenderer>().sharedMaterial;
 		}
 		
 		void OnDestroy()
