@@ -54,10 +54,13 @@ public static partial class Scenes
         var camRoot = Build.Root("RootPlayer");
         var cam = Build.Add<Camera>("Main Camera", camRoot.transform);
         cam.gameObject.tag = "MainCamera";
+        cam.gameObject.AddComponent<CameraMotion>();
         cam.transform.localPosition = new Vector3(0, 0.2f, -1.5f);
         var rotatePoint = Build.Obj("RotatePoint", camRoot.transform);
-        rotatePoint.transform.localPosition = new Vector3(0, 0.55f, 1.5f);
+        rotatePoint.transform.localPosition = new Vector3(0, 0, 1.5f);
         var speedLine = Build.Add<SpeedLine>("SpeedLine", camRoot.transform);
+        speedLine.m_Normal = Build.Obj("Normal", speedLine.transform);
+        speedLine.m_Fast = Build.Obj("Fast", speedLine.transform, false);
 
         var app = Build.Root("Application");
         app.AddComponent<ApplicationScene>();

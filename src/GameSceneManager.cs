@@ -644,7 +644,7 @@ public class GameSceneManager : PBase
         // The helix is placed a full depth beyond the next slot.
         helix.transform.position = CreatObstaclePosition + m_RootPlayer.forward * helix.m_Bounds.extents.z * 2;
         helix.transform.forward = -m_RootPlayer.forward;
-        yield return new WaitForEndOfFrame();
+        yield return new WaitUntil(() => List_CurrentObstacle.Count > 0);
         // Creation restarts with half a spacing of extra gap after the helix.
         Co_CreatObstacle = StartCoroutine(CreatObstacle(ObstacleDistance * 0.5f));
     }

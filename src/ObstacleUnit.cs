@@ -11,6 +11,7 @@ public class ObstacleUnit : MonoBehaviour
     public virtual void SetColor(ObstacleConfig.ColorType type)
     {
         m_Type = type;
+        GetComponent<Renderer>().material.color = ObstacleConfig.Instance.GetColor(type);
     }
 
     public virtual Vector3 GetCenter()

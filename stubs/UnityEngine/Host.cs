@@ -136,7 +136,7 @@ namespace UnityEngine
                 comp.m_Destroyed = true;
                 if (comp is Transform t) { t.gameObject.m_Destroyed = true; Objects.Remove(t.gameObject); }
             }
-            if (go != null) go.transform.parent?.m_Children.Remove(go.transform);
+            if (!ReferenceEquals(go, null)) go.transform.parent?.m_Children.Remove(go.transform);
             else if (obj is Component one) one.gameObject.m_Components.Remove(one);
             obj.m_Destroyed = true;
         }
