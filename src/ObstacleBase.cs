@@ -81,10 +81,18 @@ public class ObstacleBase : MonoBehaviour
             return;
         // The obstacle faces the player, so the ball has crossed it once it is behind its plane.
         Vector3 local = transform.InverseTransformPoint(player.transform.position);
+        OnPlayerApproach(player, local);
         if (local.z > 0)
             return;
         m_bPass = true;
         OnPlayerCross(local);
+    }
+
+    /// <summary>
+    /// Each frame before the ball has crossed, with its position in this obstacle's space.
+    /// </summary>
+    protected virtual void OnPlayerApproach(PlayerBall player, Vector3 local)
+    {
     }
 
     /// <summary>

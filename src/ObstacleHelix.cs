@@ -21,12 +21,8 @@ public class ObstacleHelix : ObstacleBase
     {
     }
 
-    protected override void Update()
+    protected override void OnPlayerApproach(PlayerBall player, Vector3 local)
     {
-        PlayerBall player = PlayerBall.Instance;
-        if (m_bPass || player == null || !player.gameObject.activeSelf)
-            return;
-        Vector3 local = transform.InverseTransformPoint(player.transform.position);
         if (!m_bEnter && local.z <= m_Bounds.max.z)
         {
             m_bEnter = true;
@@ -34,10 +30,6 @@ public class ObstacleHelix : ObstacleBase
             GameSceneManager.Instance.SetSpeedParticleType(true);
             CameraMotion.Instance.FOVLerp(75, 0.5f);
         }
-        if (local.z > 0)
-            return;
-        m_bPass = true;
-        OnPlayerCross(local);
     }
 
     protected override void OnPlayerCross(Vector3 local)
