@@ -32,12 +32,12 @@ public class BackgroundColor : MonoBehaviour
         var time = 0f;
 
         var oldColor = Im_BG.color;
-        // The predicate runs once per frame and does the fade: it sets the lerped colour, advances
-        // time, and ends the wait after 2 seconds.
+        // The predicate runs once per frame and does the fade: it advances time, sets the lerped
+        // colour, and ends the wait after 2 seconds, on the chosen colour.
         yield return new WaitWhile(() =>
         {
-            Im_BG.color = Color.Lerp(oldColor, color, time / total);
             time += Time.deltaTime;
+            Im_BG.color = Color.Lerp(oldColor, color, time / total);
             return time < total;
         });
     }

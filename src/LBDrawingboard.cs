@@ -110,12 +110,10 @@ public class LBDrawingboard : MonoBehaviour
 		RenderTexture.active = rtt;
 
 		GL.PushMatrix();
-		// The pixel matrix uses the width for both axes, so the board maps correctly only when the
-		// texture is square.
-		GL.LoadPixelMatrix(0, rtt.width, rtt.width, 0);
+		GL.LoadPixelMatrix(0, rtt.width, rtt.height, 0);
 		Material mat = new Material(Shader.Find("LBShader/CoverDest"));
 		mat.color = color;
-		Graphics.DrawTexture(new Rect(0, 0, rtt.width, rtt.width), mNoneTexture, mat);
+		Graphics.DrawTexture(new Rect(0, 0, rtt.width, rtt.height), mNoneTexture, mat);
 		GL.PopMatrix();
 
 		RenderTexture.active = currentRT;
@@ -134,7 +132,7 @@ public class LBDrawingboard : MonoBehaviour
 		RenderTexture.active = dest;
 
 		GL.PushMatrix();
-		GL.LoadPixelMatrix(0, dest.width, dest.width, 0);
+		GL.LoadPixelMatrix(0, dest.width, dest.height, 0);
 		Graphics.DrawTexture(new Rect(posInPixel.x - size.x / 2.0f, posInPixel.y - size.y / 2.0f, size.x, size.y), src, mPaintMat);
 		GL.PopMatrix();
 
@@ -157,7 +155,7 @@ public class LBDrawingboard : MonoBehaviour
 		RenderTexture.active = dest;
 
 		GL.PushMatrix();
-		GL.LoadPixelMatrix(0, dest.width, dest.width, 0);
+		GL.LoadPixelMatrix(0, dest.width, dest.height, 0);
 		for(float i = 0; i <= length; i += Linegap)
 		{
 			Vector2 posInPixel = posInPixelStart + dir * i;

@@ -92,7 +92,7 @@ public class MeshTest : MonoBehaviour
                             4,6,5,//上面
                             4,7,6, //后面
                             4,0,7, //左面
-                            4,3,7,0,4,5, 0,5,1, //下面
+                            0,3,7,0,4,5, 0,5,1, //下面
                             3,2,6,3,6,7 };
         Mesh wufangM = new Mesh() { vertices = verts.ToArray(), uv = uv.ToArray(), triangles = tris3 };
         m_MeshFilter.sharedMesh = wufangM;

@@ -190,9 +190,9 @@ public class PopupBoxBase : MonoBehaviour {
     {
         if (this.mContentWidget == null) Debug.LogError("Need ContentWidget!!!!");
         DOTween.Kill(mContent.transform);
-        // Moves down 220 relative to the current position; a later show adds its own relative
-        // offset.
-        mContent.transform.DOLocalMove(-Vector3.up * 220.0f, 0.6f).SetEase(Ease.InOutSine).SetRelative(true);
+        // Moves down 220 relative to the current position, then back to its rest position once
+        // hidden, where the next show starts from.
+        mContent.transform.DOLocalMove(-Vector3.up * 220.0f, 0.6f).SetEase(Ease.InOutSine).SetRelative(true).OnComplete(delegate { mContent.transform.localPosition += Vector3.up * 220.0f; });
         mContent.transform.DOLocalRotate(new Vector3(0.0f, 0.0f, -5.0f), 0.3f, RotateMode.Fast).SetEase(Ease.InOutSine).SetDelay(0.3f).OnComplete(delegate { if (callback != null) callback(); });
         DOTween.Kill(mContentWidget);
         DOTween.To(() => mContentWidget.alpha, (a) => mContentWidget.alpha = a, 0, 0.5f).SetEase(Ease.Linear).SetId(mContentWidget);

@@ -1,4 +1,5 @@
 using System.Collections.Concurrent;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -9,17 +10,19 @@ using Xunit;
 
 public class ConnectorTests : System.IDisposable
 {
-    // The caller's side: a Connector that is its own receiver. Connected and broken are recorded
-    // after Connector has set its state, with the session id, so a test may send right after.
+    // The caller's side: a Connector that is its own receiver, which sends its greeting, if any, on
+    // connect. Connected and broken are recorded after Connector has set its state, with the session
+    // id, so a test may send right after.
     class Client : Connector, IMsgReciever
     {
         public readonly BlockingCollection<string> Events = new BlockingCollection<string>();
         string mHeard;
+        public byte[] Greeting;
         public Client() { Initialize(this); }
         public string Next() { return Events.TryTake(out string e, 5000) ? e : "timeout"; }
         protected override void OnConnected(int sid, bool result) { base.OnConnected(sid, result); Events.Add(sid + " " + mHeard); }
         protected override void OnBroken(int sid, string e) { base.OnBroken(sid, e); Events.Add(sid + " " + mHeard); }
-        void IMsgReciever.OnConnected(Connector c, bool result) { mHeard = (c == this) + " connected " + result; }
+        void IMsgReciever.OnConnected(Connector c, bool result) { mHeard = (c == this) + " connected " + result; if (result && Greeting != null) Send(Greeting); }
         void IMsgReciever.OnBroken(Connector c, string e) { mHeard = (c == this) + " broken " + e; }
         void IMsgReciever.OnMsgReaded(Connector c, byte[] data) { Events.Add("read " + Encoding.ASCII.GetString(data)); }
         void IMsgReciever.OnSended(Connector c, int bytesSent) { Events.Add("sent " + bytesSent); }
@@ -49,9 +52,11 @@ public class ConnectorTests : System.IDisposable
     [Fact]
     public void ConnectReportsTrueAndRefusedPortReportsFalse()
     {
+        mClient.Greeting = Encoding.ASCII.GetBytes("hi");
         mClient.Connect("127.0.0.1", Port);
         Socket server = Accept();
-        Assert.Equal("1 True connected True", mClient.Next());
+        Assert.Equal(new[] { "1 True connected True", "sent 2" }, new[] { mClient.Next(), mClient.Next() }.OrderBy(e => e));
+        Assert.Equal("hi", Receive(server));
         int port = Port;
         mListener.Stop();
         mClient.Connect("127.0.0.1", port);

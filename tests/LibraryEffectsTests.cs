@@ -74,6 +74,11 @@ public class LibraryEffectsTests
         b.DrawPoint(At(0, 0), Color.red, Vector2.one);
         var expected = new[] { -128f, 128f, 384f }.SelectMany(x => new[] { -128f, 128f, 384f }.Select(y => new Vector2(x, y)));
         Assert.Equal(expected, Graphics.Drawn.Skip(1).Select(d => d.screenRect.center));
+
+        b = Board(x => x.TextureHeigth = 128);
+        b.DrawPoint(At(0, 0), Color.red, Vector2.one);
+        Assert.Equal((new Rect(0, 0, 256, 128), new Vector2(128, 64)), (Graphics.Drawn[0].screenRect, Stamp()));
+        Assert.Equal(new[] { "LoadPixelMatrix(0, 256, 128, 0)" }, GL.Calls.Where(c => c.StartsWith("LoadPixelMatrix")).Distinct());
     }
 
     [Fact]
@@ -391,6 +396,8 @@ public class LibraryEffectsTests
         Assert.Equal(36, m.triangles.Length);
         Assert.All(m.triangles, i => Assert.InRange(i, 0, 7));
         Assert.All(m.vertices, v => Assert.Equal(new[] { 2f, 2f, 2f }, new[] { Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z) }));
+        go.AddComponent<MeshCollider>().sharedMesh = m;
+        Assert.True(Physics.Raycast(new Ray(new Vector3(0, -10, -1.4f), Vector3.up)));
     }
 
     [Fact]

@@ -135,7 +135,7 @@ public class LibraryNguiTests
             Near(Vector3.right, content.transform.localRotation * Vector3.right);
             Assert.Equal(1f, content.alpha, 3);
             Assert.Equal(0.45f, mask.alpha, 3);
-            box.Hide(() => log.Add("hidden"), true);
+            box.Hide(() => { log.Add("hidden"); Near(new Vector3(0, 50), content.transform.localPosition); }, true);
             Host.Frames(40);
             Assert.Equal(new[] { "shown", "hidden" }, log);
             Assert.Equal(0f, mask.alpha, 3);

@@ -145,6 +145,8 @@ public class RunTests
     public void TheLastObstacleLeadsToTheNextLevelAfterThreeSeconds()
     {
         Start(1);
+        var background = BackgroundColor.Instance;
+        background.Im_BG.color = Color.black;
         for (int i = 0; i < 10; i++) Cross();
         Assert.Equal(1f, Fill("Im_Progress"));
         Play.Run("frames 62");
@@ -153,6 +155,7 @@ public class RunTests
         Assert.True(Play.Logged("levelEnd"));
         Assert.Empty(Gsm.List_CurrentObstacle);
         Play.Run("frames 190");
+        Assert.Contains(background.Im_BG.color, background.m_Color);
         Assert.Equal("2", Hud("Text_Level"));
         Assert.Equal("10", Hud("Text_Score"));
         Assert.Equal(0f, Fill("Im_Progress"));

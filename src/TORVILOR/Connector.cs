@@ -57,10 +57,8 @@ namespace TORVILOR
 
         protected virtual void OnConnected(int sid, bool result)
         {
-            // The receiver is told before the flag changes, so a Send made inside this callback is
-            // still rejected.
-            _interfaceMsgReciever.OnConnected(this, result);
             mConnected = result;
+            _interfaceMsgReciever.OnConnected(this, result);
         }
 
         protected virtual void OnReaded(int sid, Byte[] data)
