@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The consent window, its tips and the message box, as their prefabs hold them.
+/// The consent window, its tips and the message box, as their prefabs hold them, and the LB
+/// library's NGUI message box.
 /// </summary>
 public static partial class Scenes
 {
@@ -10,6 +11,7 @@ public static partial class Scenes
         Host.RegisterPrefab("UI/Prefab/" + EUIName.GDPR, GDPR);
         Host.RegisterPrefab("UI/Prefab/" + EUIName.GDPRTips, GDPRTips);
         Host.RegisterPrefab("UI/Prefab/MessageBox", MessageBox);
+        Host.RegisterPrefab("UI/MessageBox", LibraryMessageBox);
     }
 
     /// <summary>
@@ -45,5 +47,19 @@ public static partial class Scenes
         box.Text_Info = Build.Text("Text_Info", box.transform);
         box.Text_Btn = Build.Text("Text_Btn", Build.Button("Btn_OK", box.transform, box.ButtonEvent_OK).transform);
         return Build.Wake(box.gameObject);
+    }
+
+    /// <summary>
+    /// The view MessageBox.Popup loads (InfoDialog through it): the description and the Yes, No and
+    /// Ok buttons in its content, and the mask behind.
+    /// </summary>
+    static GameObject LibraryMessageBox()
+    {
+        var box = new GameObject("MessageBox");
+        Transform content = Build.Add<UIWidget>("content", box.transform).transform;
+        Build.Add<UISprite>("mask", box.transform);
+        Build.Add<UILabel>("Description", content);
+        foreach (var name in new[] { "Yes", "No", "Ok" }) Build.Add<UIButton>(name, content);
+        return box;
     }
 }

@@ -96,9 +96,19 @@ public class AssetsBundleTests : IDisposable
         using (var service = new BundleWebService(Application.streamingAssetsPath))
         {
             address = service.Address;
-            AssetsBundleManager.UpdateBundleFromWebService(Got, Pre, Finish, (p, f) => { if (f == 1f) mEvents.Add("loaded " + p); }, address);
+            // Each bundle's progress stays in 0..1 and rises; it is logged when it first reaches 1.
+            var last = new Dictionary<string, float>();
+            bool rising = true;
+            AssetsBundleManager.UpdateBundleFromWebService(Got, Pre, Finish, (p, f) =>
+            {
+                float before = last.TryGetValue(p, out float l) ? l : 0f;
+                rising &= before <= f && f <= 1f;
+                if (f == 1f && before < 1f) mEvents.Add("loaded " + p);
+                last[p] = f;
+            }, address);
             Assert.Equal(new[] { "pre 3 64", "loaded Model/Hero.assetbundle", "got Model/Hero.assetbundle 1/3", "loaded Scene/Level.assetbundle",
                 "got Scene/Level.assetbundle 2/3", "loaded UI/Icons.assetbundle", "got UI/Icons.assetbundle 3/3", "finish True" }, Wait());
+            Assert.True(rising);
             Assert.Equal(Hero, Local("Model/Hero.assetbundle"));
 
             string saved = Local(AssetsBundleUpdater.ManifestName);

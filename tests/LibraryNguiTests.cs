@@ -33,19 +33,6 @@ public class LibraryNguiTests
     static bool Logged(string text) { return Debug.History.Any(l => l.Contains(text)); }
     static void Near(Vector3 expected, Vector3 actual) { Assert.True((expected - actual).magnitude < 0.05f, expected + " != " + actual); }
 
-    static void RegisterMessageBox()
-    {
-        Host.RegisterPrefab("UI/MessageBox", () =>
-        {
-            var box = new GameObject("MessageBox");
-            var content = Child<UIWidget>(box, "content").gameObject;
-            Child<UISprite>(box, "mask");
-            Child<UILabel>(content, "Description");
-            foreach (var name in new[] { "Yes", "No", "Ok" }) Child<UIButton>(content, name);
-            return box;
-        });
-    }
-
     [Fact]
     public void LoadingFadeTweensAlphaOverSixTenthsThenCallsBack()
     {
@@ -89,7 +76,7 @@ public class LibraryNguiTests
     public void MessageBoxShowsTheButtonsItsFlagsNameAndReportsTheClick(int flags, string shown)
     {
         Fresh();
-        RegisterMessageBox();
+        Scenes.Register();
         int count = PopupBoxBase.PopupCount;
         var results = new List<MessageBox.Result>();
         MessageBox box = MessageBox.Popup("Sure?", flags, r => results.Add(r));
@@ -252,7 +239,7 @@ public class LibraryNguiTests
     static PopupMenu PopupMenuOn(Action setUp = null)
     {
         Fresh();
-        RegisterMessageBox();
+        Scenes.Register();
         new GameObject("Store").AddComponent<Purchaser>();
         AndroidJavaClass.Answers[MoreGames] = true;
         if (setUp != null) setUp();
@@ -315,6 +302,9 @@ public class LibraryNguiTests
         GameObject info = GameObject.Find("MessageBox(Clone)");
         Assert.Equal("Version 1.0.0", Find(info.transform, "Description").GetComponent<UILabel>().text);
         Assert.Equal(new[] { "Ok" }, info.GetComponentsInChildren<UIButton>().Select(b => b.name));
+        UICamera.Click(Find(info.transform, "Ok"));
+        Host.Frames(25);
+        Assert.False(info.activeSelf);
     }
 
     [Fact]
