@@ -343,8 +343,9 @@ public class CircleUnit : ObstacleUnit
 
     void LateUpdate()
     {
-        // The mark is hidden when the ring does not match the player colour or has no colour.
-        if (m_CenterMark == null && m_MeshFilter.sharedMesh != null || m_Type == ObstacleConfig.ColorType.None || m_Type != GameSceneManager.Instance.GetPlayerColor())
+        // The mark is hidden when there is no mark or mesh, or the ring does not match the player
+        // colour or has no colour.
+        if (m_CenterMark == null || m_MeshFilter.sharedMesh == null || m_Type == ObstacleConfig.ColorType.None || m_Type != GameSceneManager.Instance.GetPlayerColor())
         {
             if (m_CenterMark != null)
                 m_CenterMark.gameObject.SetActive(false);
@@ -370,6 +371,11 @@ public class CircleUnit : ObstacleUnit
 
     public void Init(ObstacleConfig.ColorType type, float angleFrom, float angleTo)
     {
+        // A loop started by an earlier Init would keep rebuilding the mesh over this one.
+        if (m_Tweener != null)
+        {
+            m_Tweener.Kill(false);
+        }
         m_AngleFrom = angleFrom;
         m_AngleTo = angleTo;
         SetColor(type);

@@ -9,9 +9,16 @@ public class FacebookEventHelper
         {
             if (sFacebookEvent == null)
             {
-                // Made once on first use. This getter only ever creates the Android
-                // implementation.
+                // Made once on first use, for the platform of the build.
+#if UNITY_EDITOR
+                sFacebookEvent = new FacebookEventStandaloneImpl();
+#elif UNITY_ANDROID
                 sFacebookEvent = new FacebookEventAndroidImpl();
+#elif UNITY_IOS
+                sFacebookEvent = new FacebookEventIosImpl();
+#else
+                sFacebookEvent = new FacebookEventStandaloneImpl();
+#endif
             }
             return sFacebookEvent;
         }

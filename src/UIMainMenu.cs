@@ -106,7 +106,7 @@ public class UIMainMenu : MonoBehaviour {
         bool state = (PlayerPrefs.GetInt("isSound2DMute", 0) == 1);
 
         WJSound2D.Mute = !state;
-        if (!state) {
+        if (state) {
             GameSceneManager.Instance.m_AudioBG.Play();
         }
         Btn_Audio[0].gameObject.SetActive(state);

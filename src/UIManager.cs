@@ -41,9 +41,8 @@ public class UIManager : MonoBehaviour
                 }
                 else {
                     OpenWindow<UIMainMenu>(EUIName.MainMenu);
+                    GDPRTipsCheckShow();
                 }
-                
-                GDPRTipsCheckShow();
 
                 break;
             case "SkinScene":

@@ -21,7 +21,7 @@ public class AnalyticsTests
     }
 
     [Fact]
-    public void FacebookEventsGoToTheJavaBridgeAsOneCommaList()
+    public void FacebookEventsAreFlattenedToOneCommaListAndLoggedByTheStandaloneTarget()
     {
         FacebookEventHelper.LogCustomEvent("levelEnd", "a", "1");
         FacebookEventHelper.LogCustomEvent("levelEnd", new Dictionary<string, string> { { "a", "1" }, { "b", "2" } });
@@ -29,10 +29,11 @@ public class AnalyticsTests
         FacebookEventHelper.LogPurchaseEvent("0.99", "USD");
         Assert.Equal(new[]
         {
-            "[Java] galtevio.utils.UBridge.logFacebookEvent(levelEnd, a,1)",
-            "[Java] galtevio.utils.UBridge.logFacebookEvent(levelEnd, a,1,b,2)",
-            "[Java] galtevio.utils.UBridge.logFacebookEvent(gameStart, )",
-            "[Java] galtevio.utils.UBridge.logFacebookPurchaseEvent(0.99, USD)",
+            "eventName:levelEnd - parameters:a,1【编辑模式】",
+            "eventName:levelEnd - parameters:a,1,b,2【编辑模式】",
+            "eventName:gameStart - parameters:【编辑模式】",
+            "price:0.99 - currency:USD【编辑模式】",
         }, Debug.History);
+        Assert.DoesNotContain(Debug.History, l => l.StartsWith("[Java]"));
     }
 }

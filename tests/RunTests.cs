@@ -272,6 +272,7 @@ public class RunTests
         Assert.Equal(120f, unit.AngleCurrent, 0);
         Assert.Equal((Mathf.CeilToInt(64 * unit.AngleCurrent / 360) * 2 + 2) * 2, unit.m_MeshFilter.sharedMesh.vertices.Length);
         unit.Init(Type.None, 0, 0);
+        Play.Run("frames 5");
         Assert.Empty(unit.m_MeshFilter.sharedMesh.vertices);
     }
 }

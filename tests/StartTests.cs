@@ -25,9 +25,11 @@ public class StartTests
     public void AnEuUserWhoHasNotAnsweredGetsTheConsentWindowFirst()
     {
         Play.Start(() => { GameData.SetGDPR_EUUser(1); GameData.SetGDPR_Analytics(false); });
-        Assert.Equal(new[] { "GDPR", "GDPRTips" }, Play.Windows());
+        Assert.Equal(new[] { "GDPR" }, Play.Windows());
         Assert.True(GameData.GetGDPR_Verify());
         Assert.True(Play.Logged("AppsFlyer Stop Tracking"));
+        Play.Run("click Btn_Accept");
+        Assert.Equal(new[] { "MainMenu" }, Play.Windows());
     }
 
     [Fact]

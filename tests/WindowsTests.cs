@@ -27,6 +27,8 @@ public class WindowsTests
         bool? muted = null;
         WJSound2D.EventMute onMute = m => muted = m;
         WJSound2D.OnMuteCallback += onMute;
+        var music = GameSceneManager.Instance.m_AudioBG.Played;
+        int musicPlays = music.Count;
         try { Play.Run("click Btn_Setting", "click Btn_AudioOn"); }
         finally { WJSound2D.OnMuteCallback -= onMute; }
         Assert.True(menu.Root_Settings.activeSelf);
@@ -37,6 +39,11 @@ public class WindowsTests
         var played = GameObject.Find("_WJSound2D_").GetComponent<AudioSource>().Played;
         Play.Run("click Btn_Setting", "click Btn_Setting");
         Assert.Equal(new[] { "button" }, played);
+        // Muting starts no music; unmuting starts it again.
+        Assert.Equal(musicPlays, music.Count);
+        Play.Run("click Btn_AudioOff");
+        Assert.Equal(0, PlayerPrefs.GetInt("isSound2DMute"));
+        Assert.Equal(musicPlays + 1, music.Count);
 
         Play.Run("click Btn_VibrateOn");
         Assert.False(GameData.GetVibrate());
@@ -228,9 +235,9 @@ public class WindowsTests
         GameData.SetScoreBest(60);
         GameData.SetScoreBest(70);
         Assert.True(Play.Logged("AppsFlyerEvent=>  parameters:levelStart,p0,3,p1,1【"));
-        Assert.True(Play.Logged("[Java] galtevio.utils.UBridge.logFacebookEvent(levelStart, p0,3,p1,1)"));
-        Assert.True(Play.Logged("AppsFlyerEvent=>  parameters:new balls selected【") && Play.Logged("logFacebookEvent(new balls selected, )"));
-        Assert.True(Play.Logged("AppsFlyerEvent=>  parameters:Leaderboard【") && Play.Logged("logFacebookEvent(Leaderboard, )"));
+        Assert.True(Play.Logged("eventName:levelStart - parameters:p0,3,p1,1【"));
+        Assert.True(Play.Logged("AppsFlyerEvent=>  parameters:new balls selected【") && Play.Logged("eventName:new balls selected - parameters:【"));
+        Assert.True(Play.Logged("AppsFlyerEvent=>  parameters:Leaderboard【") && Play.Logged("eventName:Leaderboard - parameters:【"));
         Assert.Single(Debug.History, l => l.Contains("[Java] wj.utils.UBridge.showRateDialog()"));
     }
 }
