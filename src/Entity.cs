@@ -24,7 +24,7 @@ public class Entity : MonoBehaviour {
         set
         {
             mAnimationSpeed = value;
-            if (GetComponent<Animation>()[mCurrentAnimationName] != null)
+            if (GetComponent<Animation>() != null && GetComponent<Animation>()[mCurrentAnimationName] != null)
             {
                 GetComponent<Animation>()[mCurrentAnimationName].speed = mAnimationSpeed;
             }

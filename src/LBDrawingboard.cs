@@ -68,6 +68,8 @@ public class LBDrawingboard : MonoBehaviour
 	{
 		mRenderTexture.Release();
 		Object.Destroy(mRenderTexture);
+		Object.Destroy(mPaintMat);
+		Object.Destroy(GetComponent<Renderer>().material);
 		mNoneTexture = null;
 		mRenderTexture = null;
 	}
@@ -115,6 +117,7 @@ public class LBDrawingboard : MonoBehaviour
 		mat.color = color;
 		Graphics.DrawTexture(new Rect(0, 0, rtt.width, rtt.height), mNoneTexture, mat);
 		GL.PopMatrix();
+		Object.Destroy(mat);
 
 		RenderTexture.active = currentRT;
 	}
@@ -168,6 +171,7 @@ public class LBDrawingboard : MonoBehaviour
 
 	public void SetPaintBrushShader(string name)
 	{
+		Object.Destroy(mPaintMat);
 		mPaintMat = new Material(Shader.Find(name));
 	}
 
@@ -211,8 +215,8 @@ public class LBDrawingboard : MonoBehaviour
 				{
 					//根据圆形限制位置
 					Vector2 hPos = pos - new Vector2(0.5f, 0.5f);
-					// Only the distance from the UV centre is limited here. Radius values above
-					// 0.5 let pos leave 0..1, which pushes the fill tile index out of range.
+					// Only the distance from the UV centre is limited here, so with radius values
+					// above 0.5 a hit on the board's edge keeps its 1.
 					if(hPos.magnitude > CircleLimitRadius)
 					{
 						hPos.Normalize();
@@ -253,8 +257,8 @@ public class LBDrawingboard : MonoBehaviour
 				}
 
 				//fill statistics
-				int xs = (int)(pos.x / mTileLocationSize.x);
-				int ys = (int)(pos.y / mTileLocationSize.y);
+				int xs = Mathf.Min((int)(pos.x / mTileLocationSize.x), FillTileNum - 1);
+				int ys = Mathf.Min((int)(pos.y / mTileLocationSize.y), FillTileNum - 1);
 				int index = ys * FillTileNum + xs;
 				if(!mFillSign[index])
 				{

@@ -127,6 +127,16 @@ public class LBFluidWave : MonoBehaviour
 		InitVertices();
 	}
 
+	void OnDestroy()
+	{
+		// The mesh and material are made in code, so they go with the component.
+		Object.Destroy(mMesh);
+		if(mMeshRender != null)
+		{
+			Object.Destroy(mMeshRender.GetComponent<Renderer>().material);
+		}
+	}
+
 	protected void InitMeshAndMeshRender()
 	{
 		//创建mesh
@@ -394,10 +404,10 @@ public class LBFluidWave : MonoBehaviour
 		//更新中间
 		for(int i = 0; i < PrecisionCircle; ++i)
 		{
-			mNormals[index] = Vector3.zero;
-
 			for(int k = 0; k < Precision; ++k)
 			{
+				mNormals[index] = Vector3.zero;
+
 				// Ring 0 has no inner ring, so the centre vertex 0 stands in for the inner
 				// neighbour.
 				if(i == 0)

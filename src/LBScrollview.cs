@@ -125,7 +125,6 @@ public class LBScrollview : MonoBehaviour
     protected void ResetSubGridSize()
     {
         LBScrollviewDragItem[] items = mSubGrid.GetComponentsInChildren<LBScrollviewDragItem>();
-        // With no drag items these stay at their extremes, giving an infinite offset and size.
         Vector2 maxPos = Vector2.one * float.MinValue;
         Vector2 minPos = Vector2.one * float.MaxValue;
         for (int i = 0; i < items.Length; i++)
@@ -133,6 +132,11 @@ public class LBScrollview : MonoBehaviour
             Vector2 itemPos = items[i].transform.localPosition;
             minPos = Vector2.Min(minPos, itemPos);
             maxPos = Vector2.Max(maxPos, itemPos);
+        }
+        // With no drag items the grid has no offset and no size.
+        if (items.Length == 0)
+        {
+            minPos = maxPos = Vector2.zero;
         }
 
         // The offset is the centre of the item bounds and the size is their extent, measured

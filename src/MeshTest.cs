@@ -33,7 +33,7 @@ public class MeshTest : MonoBehaviour
         listVertices.Add(new Vector3(-Width, Width, -Width));
         listVertices.Add(new Vector3(-Width, Width, Width));
         listVertices.Add(new Vector3(Width, Width, Width));
-        listVertices.Add(new Vector3(Width, -Width, -Width));
+        listVertices.Add(new Vector3(Width, Width, -Width));
         listVertices.Add(new Vector3(-Width, Width, Width));
         listVertices.Add(new Vector3(-Width, -Width, Width));
         listVertices.Add(new Vector3(Width, -Width, Width));

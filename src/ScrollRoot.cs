@@ -55,7 +55,8 @@ public class ScrollRoot : MonoBehaviour
         mTotalLength = this.mNodeCount * CellGap;
         obj.transform.SetParent(transform);
         obj.transform.localScale = Vector3.one;
-        obj.transform.SetPositionAndRotation(new Vector3(CellGap * (mNodeCount++), 0f, 0f), Quaternion.Euler(0f, -90f, 0f));
+        obj.transform.localPosition = new Vector3(CellGap * (mNodeCount++), 0f, 0f);
+        obj.transform.localRotation = Quaternion.Euler(0f, -90f, 0f);
     }
     public void DragBegin()
     {

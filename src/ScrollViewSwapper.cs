@@ -78,9 +78,12 @@ public class ScrollViewSwapper : MonoBehaviour
                 OnCreateSubItem = VirtualCreateTempGameObject;
             }
             // All views are freed before layout clears each data item's view, so neither side of
-            // the link is left pointing at the other.
+            // the link is left pointing at the other. The views the new layout does not take
+            // again are parked off-screen.
             ResetBufferToCanUse();
             ResetCellRegion(true, true);
+            SwapperUpdate();
+            MoveInvalidItemBufferToOutSide();
             IsDirty = false;
         }
     }

@@ -79,15 +79,11 @@ public static class WJUtils
 
     public static GameObject InstantiatePrefab(string path, Vector3 position, Quaternion rotation, GameObject parent)
     {
-        GameObject obj = InstantiatePrefab(path);
+        GameObject obj = InstantiatePrefab(path, parent);
         if (obj == null)
             return null;
-        obj.transform.SetPositionAndRotation(position, rotation);
-        if (parent != null)
-        {
-            obj.transform.SetParent(parent.transform, true);
-            obj.layer = parent.layer;
-        }
+        obj.transform.localPosition = position;
+        obj.transform.localRotation = rotation;
         return obj;
     }
     #endregion

@@ -169,6 +169,10 @@ public class AssetsBundleTests : IDisposable
         SceneManager.LoadScene("Other");
         Assert.Same(atlas, AssetsBundleManager.LoadUIAtlas("Icons"));
         Assert.True(atlas);
+        // An atlas bundle whose asset has no UIAtlas caches null, which unloading passes over.
+        Host.RegisterPrefab("UI/Plain", () => new GameObject("Plain"));
+        File.WriteAllText(AssetsBundlePathSetting.UIPath + "/Plain.assetbundle", "AssetBundle\nPlain=UI/Plain");
+        Assert.Null(AssetsBundleManager.LoadUIAtlas("Plain"));
 
         AssetsBundleManager.UnloadAllBundles();
         Host.Step(1f / 60f);

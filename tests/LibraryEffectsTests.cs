@@ -96,6 +96,10 @@ public class LibraryEffectsTests
         b = Board(x => { x.IsCircleLimit = true; x.CircleLimitRadius = 0.25f; });
         b.DrawPoint(At(0.8f, 0), Color.red, Vector2.one);
         Near(new Vector2(192, 128), Stamp());
+        // The default radius leaves a hit on the board's corner where it is: it counts in the last tile.
+        b = Board(x => x.IsCircleLimit = true);
+        Assert.True(b.DrawPoint(At(1, 1), Color.red, Vector2.one));
+        Assert.True(b.IsFinishDraw(0.01f));
     }
 
     [Fact]
@@ -157,7 +161,13 @@ public class LibraryEffectsTests
         w.AddWaveInLocalPosition(Vector2.zero, 5, 3, 6, 0, 0.5f, 0, 0.5f);
         w.AddWaveInWorldPosition(Vector3.zero);
         var heights = new List<float>();
-        for (int i = 0; i < 24; i++) { Host.Step(0.05f); heights.Add(mesh.vertices[0].y); }
+        for (int i = 0; i < 24; i++)
+        {
+            Host.Step(0.05f);
+            heights.Add(mesh.vertices[0].y);
+            // The wave is round about the centre, so the vertices of a ring lean alike.
+            Assert.All(mesh.normals.Skip(1).Take(6 * 2), (n, k) => Assert.Equal(mesh.normals[1 + k / 6 * 6].y, n.y, 4));
+        }
         Assert.Equal(0f, heights.Min());
         Assert.True(heights.Max() > 3.5f);
         Assert.DoesNotContain("Wave Count: 2", Debug.History);

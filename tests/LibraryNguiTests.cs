@@ -402,6 +402,14 @@ public class LibraryNguiTests
         Host.Frames(300);
         Near(new Vector3(100, 0), grid.localPosition);
         Near(grid.localPosition, moved);
+
+        // Emptied, the grid has no size: its centre goes to the container's left edge.
+        foreach (Transform item in grid) UnityEngine.Object.Destroy(item.gameObject);
+        Host.Step(F);
+        scroll.Refresh();
+        scroll.MoveToTop();
+        Host.Frames(300);
+        Near(new Vector3(-150, 0), grid.localPosition);
     }
 
     [Fact]
@@ -489,6 +497,8 @@ public class LibraryNguiTests
         Assert.Empty(swapper.GetDataList<string>());
         Assert.Null(Find(swapper, "_BoundWidget"));
         Assert.Equal(4, views.Count(v => v != null));
+        // The freed views are parked away from the panel.
+        Assert.All(views.Where(v => v != null), v => Near(new Vector3(0, 99999), v.transform.localPosition));
         swapper.ClearAll();
         Host.Step(F);
         Assert.All(views, v => Assert.True(v == null));

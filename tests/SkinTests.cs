@@ -46,6 +46,15 @@ public class SkinTests
         Assert.Equal(-2f, X, 3);
         Assert.False(Shown("Btn_Select"));
         Assert.Equal("Log in 2 days to unlock", GameObject.Find("Text_Unlock").GetComponent<UnityEngine.UI.Text>().text);
+
+        // A node added to the scrolled carousel takes the next place on it.
+        int count = Carousel.transform.childCount;
+        var node = new GameObject("Extra");
+        Carousel.AddNode(node);
+        GameObject prefabNode = Carousel.AddNode("Skin/Ball_1");
+        Assert.Equal(new Vector3(2 * count, 0, 0), node.transform.localPosition);
+        Assert.Equal(new Vector3(2 * count + 2, 0, 0), prefabNode.transform.localPosition);
+        Assert.Equal(270f, prefabNode.transform.localEulerAngles.y, 3);
     }
 
     [Fact]

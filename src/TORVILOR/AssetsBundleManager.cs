@@ -179,7 +179,11 @@ namespace TORVILOR
             }
             foreach (var atlas in mAtlasDic)
             {
-                Destroy(atlas.Value.gameObject);
+                // A cached null (an instance without UIAtlas) has nothing to destroy.
+                if (atlas.Value)
+                {
+                    Destroy(atlas.Value.gameObject);
+                }
             }
             mAtlasDic.Clear();
         }

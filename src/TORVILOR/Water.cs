@@ -42,6 +42,12 @@ namespace TORVILOR
 				// works in edit mode, where Destroy is not allowed.
 				DestroyImmediate(tMeshFilter.sharedMesh);
 			}
+			if (mRefractionCamera)
+			{
+				// So are the refraction camera and its texture.
+				DestroyImmediate(mRefractionCamera.targetTexture);
+				DestroyImmediate(mRefractionCamera.gameObject);
+			}
 		}
 		
 		public void ResetMesh()
