@@ -105,7 +105,7 @@ public class ScrollRoot : MonoBehaviour
         // Duration is 0.2 s per unit of distance, held to 0.15..0.6 s, so a travel of 2 takes 0.4
         // s.
         mTrans.DOLocalMoveX(-curIndex * CellGap,
-            Mathf.Clamp(Mathf.Abs(-Mathf.Clamp(mTrans.position.x, -mTotalLength, 0f) - Mathf.Abs(-curIndex * CellGap)) * 0.2f, 0.15f, 0.6f))
+            Mathf.Clamp(Mathf.Abs(-Mathf.Clamp(mTrans.localPosition.x, -mTotalLength, 0f) - Mathf.Abs(-curIndex * CellGap)) * 0.2f, 0.15f, 0.6f))
         .SetEase(Ease.OutSine);
     }
 }
