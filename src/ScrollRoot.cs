@@ -47,8 +47,7 @@ public class ScrollRoot : MonoBehaviour
         // Set before the increment, so this is the new node's x: the distance from the first node
         // to the last, e.g. 3 nodes at gap 2 give 4.
         mTotalLength = this.mNodeCount * CellGap;
-        var obj = WJUtils.InstantiatePrefab(prefabPath, new Vector3(CellGap * (mNodeCount++), 0f, 0f), Quaternion.Euler(0f, -90f, 0f), this.gameObject);
-        return obj;
+        return WJUtils.InstantiatePrefab(prefabPath, new Vector3(CellGap * (mNodeCount++), 0f, 0f), Quaternion.Euler(0f, -90f, 0f), this.gameObject);
     }
     public void AddNode(GameObject obj)
     {

@@ -24,9 +24,7 @@ public class UIManager : MonoBehaviour
 
     void Awake () {
         Instance = this;
-        Vector2 size = Vector2.zero;
-        size = Vector2.zero;
-        m_RootWindow.anchoredPosition = size;
+        m_RootWindow.anchoredPosition = Vector2.zero;
     }
 
     void Start () {

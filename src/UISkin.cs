@@ -15,8 +15,7 @@ public class UISkin : MonoBehaviour {
     IEnumerator Start () {
         // The handler is attached before MoveToSelectSkin, so the first selection report updates
         // the buttons.
-        SkinSceneManager manager = SkinSceneManager.Instance;
-        manager.OnSelectSkinEvent += OnSelectSkin;
+        SkinSceneManager.Instance.OnSelectSkinEvent += OnSelectSkin;
 
         yield return new WaitForEndOfFrame();
         SkinSceneManager.Instance.MoveToSelectSkin();
