@@ -118,7 +118,7 @@ public class LeaderboardController : MonoBehaviour
                 // The server score is cached locally when it is at least the stored best.
                 if (myScore >= highScore)
                 {
-                    PlayerPrefs.SetFloat("HighScore", (float)myScore);
+                    PlayerPrefs.SetFloat("HighScore", myScore);
                 }
             }
 
@@ -363,10 +363,10 @@ public class CircleUnit : ObstacleUnit
         m_CenterMark.forward = -transform.forward;
         // The rotation taken before re-aiming up is reapplied and its z component reused in the
         // final local rotation, so this order of steps decides the mark's final pose.
-        var service = m_CenterMark.rotation;
+        var oldRotation = m_CenterMark.rotation;
         m_CenterMark.up = (m_CenterMark.position - transform.position).normalized;
-        m_CenterMark.rotation *= service;
-        m_CenterMark.localRotation = Quaternion.Euler(0, 180, service.z);
+        m_CenterMark.rotation *= oldRotation;
+        m_CenterMark.localRotation = Quaternion.Euler(0, 180, oldRotation.z);
     }
 
     public void Init(ObstacleConfig.ColorType type, float angleFrom, float angleTo)

@@ -188,8 +188,8 @@ public class GameSceneManager : PBase
         // Screen diagonal in pixels divided by dpi gives inches, e.g. 1536x2048 at 264 dpi is
         // about 9.7. Unity reports dpi 0 when unknown, which makes the size infinite and counts as
         // a tablet.
-        var mid = Mathf.Sqrt(Screen.width * Screen.width + Screen.height * Screen.height);
-        var size = mid / Screen.dpi;
+        var diagonal = Mathf.Sqrt(Screen.width * Screen.width + Screen.height * Screen.height);
+        var size = diagonal / Screen.dpi;
         if (size >= 7)
         {
             m_bIsIPad = true;
@@ -355,30 +355,30 @@ public class GameSceneManager : PBase
         switch (GameData.GameType)
         {
             case GameData.GameModeType.Old:
-                MapRuleTemplateNormal x = MapRuleTemplateNormal.Tem(key);
-                m_LevelData = new LevelData { key = x.key, ScorePer = x.ScorePer, BallSpeed = x.BallSpeed, RotateSpeed = x.RotateSpeed, Obstacle = x.Circle.Split(',') };
+                MapRuleTemplateNormal oldModeRow = MapRuleTemplateNormal.Tem(key);
+                m_LevelData = new LevelData { key = oldModeRow.key, ScorePer = oldModeRow.ScorePer, BallSpeed = oldModeRow.BallSpeed, RotateSpeed = oldModeRow.RotateSpeed, Obstacle = oldModeRow.Circle.Split(',') };
                 break;
             case GameData.GameModeType.Endless:
-                MapRuleTemplateEndless k = MapRuleTemplateEndless.Tem(key);
-                m_LevelData = new LevelData { key = k.key, ScorePer = k.ScorePer, BallSpeed = k.BallSpeed, RotateSpeed = k.RotateSpeed, Obstacle = k.Circle.Split(',') };
+                MapRuleTemplateEndless endlessRow = MapRuleTemplateEndless.Tem(key);
+                m_LevelData = new LevelData { key = endlessRow.key, ScorePer = endlessRow.ScorePer, BallSpeed = endlessRow.BallSpeed, RotateSpeed = endlessRow.RotateSpeed, Obstacle = endlessRow.Circle.Split(',') };
                 break;
             case GameData.GameModeType.Level_2Table:
                 // The flag picks the table. It is true only when this level was reached by passing
                 // and no death has cleared it since.
                 if (m_bCurLevelNoDead)
                 {
-                    MapRuleTemplate2Table2 m = MapRuleTemplate2Table2.Tem(key);
-                    m_LevelData = new LevelData { key = m.key, ScorePer = m.ScorePer, BallSpeed = m.BallSpeed, RotateSpeed = m.RotateSpeed, Obstacle = m.Circle.Split(',') };
+                    MapRuleTemplate2Table2 table2Row = MapRuleTemplate2Table2.Tem(key);
+                    m_LevelData = new LevelData { key = table2Row.key, ScorePer = table2Row.ScorePer, BallSpeed = table2Row.BallSpeed, RotateSpeed = table2Row.RotateSpeed, Obstacle = table2Row.Circle.Split(',') };
                 }
                 else
                 {
-                    MapRuleTemplateNormal n = MapRuleTemplateNormal.Tem(key);
-                    m_LevelData = new LevelData { key = n.key, ScorePer = n.ScorePer, BallSpeed = n.BallSpeed, RotateSpeed = n.RotateSpeed, Obstacle = n.Circle.Split(',') };
+                    MapRuleTemplateNormal normalRow = MapRuleTemplateNormal.Tem(key);
+                    m_LevelData = new LevelData { key = normalRow.key, ScorePer = normalRow.ScorePer, BallSpeed = normalRow.BallSpeed, RotateSpeed = normalRow.RotateSpeed, Obstacle = normalRow.Circle.Split(',') };
                 }
                 break;
             case GameData.GameModeType.Level_1Table:
-                MapRuleTemplate1Table o = MapRuleTemplate1Table.Tem(key);
-                m_LevelData = new LevelData { key = o.key, ScorePer = o.ScorePer, BallSpeed = o.BallSpeed, RotateSpeed = o.RotateSpeed, Obstacle = o.Circle.Split(',') };
+                MapRuleTemplate1Table table1Row = MapRuleTemplate1Table.Tem(key);
+                m_LevelData = new LevelData { key = table1Row.key, ScorePer = table1Row.ScorePer, BallSpeed = table1Row.BallSpeed, RotateSpeed = table1Row.RotateSpeed, Obstacle = table1Row.Circle.Split(',') };
                 break;
             default:
                 break;
@@ -465,7 +465,7 @@ public class GameSceneManager : PBase
         else
         {
             BackgroundColor.Instance.ChangeBackground();
-            // m_BChangeLevel stays true for these 3 s of scaled time, blocking drag and camera
+            // m_bChangeLevel stays true for these 3 s of scaled time, blocking drag and camera
             // follow until RestartGame(true).
             yield return new WaitForSeconds(1.5f);
             BaseService._instance.ShowAds(false, true, false);

@@ -98,7 +98,7 @@ public class LBScratchRender
     /// <summary>
     /// The points of scratch render, include 12 points 12 point able to be use.
     /// </summary>
-    protected ScratchVer[] mVertexes = new ScratchVer[12 * 6 * 2];
+    protected ScratchVer[] mVertexes = new ScratchVer[MaxIndex * 6 * 2];
 
     /// <summary>
     /// The min with of scratch.
@@ -224,11 +224,11 @@ public class LBScratchRender
         float len = dir.magnitude;
         // Spacing divides by MaxIndex - 1 so the 12 points span the whole segment, first at star
         // and last at end; a length of 20 gives a spacing of about 1.82.
-        float ceil = len / (MaxIndex - 1);
+        float step = len / (MaxIndex - 1);
         dir.Normalize();
         for (int i = 0; i < MaxIndex; i++)
         {
-            AddNewPoint(star + dir * i * ceil);
+            AddNewPoint(star + dir * i * step);
         }
     }
 
@@ -265,9 +265,8 @@ public class LBScratchRender
     protected int GenerateVextexes()
     {
         int index = 0;
-        Vector2 lastVector = Vector2.zero;
         // The final direction is extended by mForwardLength to form the pointed tip of the slash.
-        lastVector = mPaths[mLastIndex - 1] - mPaths[mLastIndex - 2];
+        Vector2 lastVector = mPaths[mLastIndex - 1] - mPaths[mLastIndex - 2];
         lastVector = lastVector.normalized * mForwardLength;
         // Tip and tail vertices use the average of top and bottom colours so both halves meet
         // without a seam.

@@ -108,9 +108,9 @@ public class LBSpriteSheet : MonoBehaviour
         int textureLen = TileX * TileY;
         mSegmentTextures = new Texture2D[textureLen];
         // GetPixels needs the main texture to be readable.
-        Texture2D metarial = (Texture2D)mMeshRender.material.mainTexture;
-        int pw = metarial.width / TileX;
-        int ph = metarial.height / TileY;
+        Texture2D sheetTexture = (Texture2D)mMeshRender.material.mainTexture;
+        int pw = sheetTexture.width / TileX;
+        int ph = sheetTexture.height / TileY;
         for (int i = 0; i < TileY; i++)
         {
             for (int j = 0; j < TileX; j++)
@@ -119,7 +119,7 @@ public class LBSpriteSheet : MonoBehaviour
                 // Texture rows start at the bottom, so row i is read from TileY - i - 1 to number
                 // tiles from the top left; any pixels left over by the integer division are
                 // ignored.
-                Color[] pixels = metarial.GetPixels(pw * j, ph * (TileY - i - 1), pw, ph);
+                Color[] pixels = sheetTexture.GetPixels(pw * j, ph * (TileY - i - 1), pw, ph);
                 mSegmentTextures[index] = new Texture2D(pw, ph);
                 mSegmentTextures[index].SetPixels(pixels);
                 mSegmentTextures[index].Apply();
