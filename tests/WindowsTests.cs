@@ -108,8 +108,7 @@ public class WindowsTests
     {
         Play.Start();
         Play.Run("click Btn_Skin");
-        // Before the skin issue registers SkinScene, the stand-in logs that it cannot load it.
-        Assert.True(SceneManager.GetActiveScene().name == "SkinScene" || Play.Logged("Scene 'SkinScene' couldn't be loaded"));
+        Assert.Equal("SkinScene", SceneManager.GetActiveScene().name);
     }
 
     [Fact]
