@@ -31,12 +31,12 @@ public class MapRuleTemplate1Table
         // Fills the table on first use; without this call msData would still be empty here.
         Dic();
 
-        string Key = string.Empty;
+        string prefix = string.Empty;
 
         foreach (object d in keys)
         {
             // A null element in keys throws here when ToString is called on it.
-            Key += d.ToString() + ":";
+            prefix += d.ToString() + ":";
         }
 
         List<MapRuleTemplate1Table> dataListReturn = new List<MapRuleTemplate1Table>();
@@ -45,7 +45,7 @@ public class MapRuleTemplate1Table
         {
             // Appending ":" to the key makes the prefix test stop at whole key parts, so a partial
             // number never matches.
-            if ((d.Key.ToString()+":").StartsWith(Key))
+            if ((d.Key.ToString()+":").StartsWith(prefix))
             {
                 dataListReturn.Add(d.Value);
             }

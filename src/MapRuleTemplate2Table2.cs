@@ -70,8 +70,7 @@ public class MapRuleTemplate2Table2
 			// way returns the partial table rather than adding the entries again. Add throws on a
 			// duplicate key, so each key below must appear only once.
 			msIsInit = true;
-			MapRuleTemplate2Table2 tTemplate = null;
-			tTemplate = new MapRuleTemplate2Table2();
+			MapRuleTemplate2Table2 tTemplate = new MapRuleTemplate2Table2();
 			// Keys are the level numbers as text, "0" to "30", so a lookup must use the same
 			// decimal form; Tem(1) and Tem("1") both find this row's neighbour "1".
 			tTemplate.key = "0";

@@ -35,10 +35,10 @@ public class  MapRuleTemplateNormal {
 	{
 		Dic();
 		string myPK=string.Empty;
-		foreach(var some in keys)
+		foreach(var item in keys)
 		{
 			// A null element in keys throws NullReferenceException here.
-			myPK+=some.ToString()+":";
+			myPK+=item.ToString()+":";
 		}
 		// A new list on every call; it is empty, never null, when nothing matches.
 		List<MapRuleTemplateNormal> myRes=new List<MapRuleTemplateNormal>();
@@ -257,9 +257,7 @@ public class  MapRuleTemplateNormal {
                 currElm.ScorePer=23;
 				currElm.BallSpeed=8.6f;
 				currElm.Circle="7,11,18,10,10,61,22,25,24,14,18,49,28,28,12,15,18,40,40,48,14,14,33,33,34,8,15,38,11,64,64,11,18,53,24";
-				// This literal has more digits than a float holds and rounds to the same value as
-				// 5.4f.
-				currElm.RotateSpeed=5.400000000000009f;
+				currElm.RotateSpeed=5.4f;
                 msData.Add(currElm.key,currElm);
 				
                  currElm=new MapRuleTemplateNormal();
