@@ -482,12 +482,12 @@ public class GameData
 
 	    // Prepare for test user type
 
-	    var gameModeSaveKey = PlayerPrefs.GetInt(KEY_GAME_MODE, -1);
-	    if (gameModeSaveKey >= 0)
+	    var savedGameMode = PlayerPrefs.GetInt(KEY_GAME_MODE, -1);
+	    if (savedGameMode >= 0)
 	    {
 	        // The stored int is cast without a range check, so a value above 3 yields a
 	        // GameModeType outside the declared members.
-	        GameType = (GameModeType)gameModeSaveKey;
+	        GameType = (GameModeType)savedGameMode;
 	   	}
 	    else
 	    {
