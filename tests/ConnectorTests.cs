@@ -1,4 +1,5 @@
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -20,6 +21,7 @@ public class ConnectorTests : System.IDisposable
         public byte[] Greeting;
         public Client() { Initialize(this); }
         public string Next() { return Events.TryTake(out string e, 5000) ? e : "timeout"; }
+        public void Disconnect() { mClient.Disconnect(); }
         protected override void OnConnected(int sid, bool result) { base.OnConnected(sid, result); Events.Add(sid + " " + mHeard); }
         protected override void OnBroken(int sid, string e) { base.OnBroken(sid, e); Events.Add(sid + " " + mHeard); }
         void IMsgReciever.OnConnected(Connector c, bool result) { mHeard = (c == this) + " connected " + result; if (result && Greeting != null) Send(Greeting); }
@@ -30,16 +32,25 @@ public class ConnectorTests : System.IDisposable
 
     readonly TcpListener mListener = new TcpListener(IPAddress.Loopback, 0);
     readonly Client mClient = new Client();
+    readonly List<Socket> mAccepted = new List<Socket>();
     int Port { get { return ((IPEndPoint)mListener.LocalEndpoint).Port; } }
 
     public ConnectorTests() { Debug.History.Clear(); mListener.Start(); }
-    public void Dispose() { mListener.Stop(); }
+
+    // Each test ends with its connections closed, the client's quietly, so no later test hears them.
+    public void Dispose()
+    {
+        mClient.Disconnect();
+        mAccepted.ForEach(s => s.Close());
+        mListener.Stop();
+    }
 
     Socket Accept()
     {
         Task<Socket> t = mListener.AcceptSocketAsync();
         Assert.True(t.Wait(5000));
         t.Result.ReceiveTimeout = 5000;
+        mAccepted.Add(t.Result);
         return t.Result;
     }
 
